@@ -34,6 +34,7 @@ namespace SnmpLib
         {
             dicOidType1     = new Dictionary<string, string>();
             dicOidType1["SYS_NAME"] = DVRSnmpOidList.SYS_NAME;
+            dicOidType1["MODEL_NAME"] = DVRSnmpOidList.MODEL_NAME;
             for (int i = 1; i <= m_nMaxHDD; ++i)
             {
                 dicOidType1["HDD" + Convert.ToString(i) + "_STATUS_CHECK"]  = DVRSnmpOidList.HDD_STATUS_CHECK(i);
@@ -100,6 +101,8 @@ namespace SnmpLib
                 }
 
                 DVRDeviceSnmpInfo cRet = new DVRDeviceSnmpInfo(m_nMaxHDD);
+
+                cRet.sModelName = SnmpGet2(cSNMP, sHost, sComm, "MODEL_NAME", null);
 
                 Array.Copy(strHDD, cRet.sHDDCheck, m_nMaxHDD);
                 Array.Copy(strHDDTotalSize, cRet.sHDDTotalSize, m_nMaxHDD);

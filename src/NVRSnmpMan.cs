@@ -35,6 +35,7 @@ namespace SnmpLib
         {
             dicOidType1     = new Dictionary<string, string>();
             dicOidType1["SYS_NAME"] = NVRSnmpOidList.SYS_NAME;
+            dicOidType1["MODEL_NAME"] = NVRSnmpOidList.MODEL_NAME;
             for (int i = 1; i <= m_nMaxHDD; ++i)
             {
                 dicOidType1["HDD" + Convert.ToString(i) + "_STATUS_CHECK"]  = NVRSnmpOidList.HDD_STATUS_CHECK(i);
@@ -103,6 +104,8 @@ namespace SnmpLib
                 }
 
                 NVRDeviceSnmpInfo  cRet = new NVRDeviceSnmpInfo(m_nMaxHDD);
+
+                cRet.sModelName = SnmpGet2(cSNMP, sHost, sComm, "MODEL_NAME", null);
 
                 Array.Copy(strHDD, cRet.sHDDCheck, m_nMaxHDD);
                 Array.Copy(strHDDTotalSize, cRet.sHDDTotalSize, m_nMaxHDD);
