@@ -153,7 +153,7 @@ namespace SnmpLib
             }
             catch (Exception)
             {
-
+                buff[0] = 255;
             }
             finally
             {
@@ -181,12 +181,13 @@ namespace SnmpLib
             toss = toss + 2;
             for (j = toss; j < toss + mibcount; j++)
             {
-                mibi = Convert.ToInt16(mibin[j]);
-                if (mibi > 128)
+                mibi = 0;
+                while (mibin[j] > 0x7F)
                 {
-                    mibi = (int)(mibi / 128) * 128 + Convert.ToInt16(mibin[j + 1]);
+                    mibi = (mibi << 7) + (mibin[j] & 0x7F);
                     j++;
                 }
+                mibi = (mibi << 7) + mibin[j];
                 str = str + "." + mibi;
             }
             return str;
@@ -234,7 +235,7 @@ namespace SnmpLib
                         mibi = 0;
                         for (i = startindex; i < (startindex + datasize); i++)
                         {
-                            if (response[i] != 43)
+                            if (i != startindex)
                             {
                                 if (response[i] > 0x7F)
                                 {

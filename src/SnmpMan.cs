@@ -109,7 +109,7 @@ namespace SnmpLib
 
         string SnmpGet2(SNMP conn, string sHost, string sComm, string sMibName, string defaultValue)
         {
-            string  sRet        = null;
+            string  sRet        = defaultValue;
             try
             {
                 string  oid         = dicOidType1[sMibName];

@@ -22,7 +22,7 @@ namespace SnmpLib
         static public string CPU_PER_IDLE       = LINUX+DOT+"11.11.0";
         static public string RAM_TOTAL_KB       = LINUX+DOT+"4.5.0";
         static public string RAM_USED_KB        = LINUX+DOT+"4.6.0";
-        static public string RAM_FREE_KB        = LINUX+DOT+"4.11.0";
+        static public string RAM_FREE_KB        = LINUX+DOT+"4.6.0";
         static public string DISK_TOTAL_KB      = LINUX+DOT+"9.1.6.1";
         static public string DISK_FREE_KB       = LINUX+DOT+"9.1.7.1";
         static public string DISK_USED_KB       = LINUX+DOT+"9.1.8.1";

@@ -64,6 +64,8 @@ namespace SnmpLib.Tests
             Assert.Equal(400000, cInfo.nTotalSize);
             Assert.Equal(100000, cInfo.nFreeSize);
             Assert.Equal(SNMPv2c, cInfo.nVER);
+            // agent B's CPU idle times out: its default idle 100 stands, so CPU reads 0 %, not 100 %
+            Assert.Equal(0, new SnmpMan().RunSnmp(Agents.B).nCPU);
         }
 
         [Fact]
