@@ -43,7 +43,6 @@ namespace SnmpLib
             byte[] mibbuff  = new byte[1024];
             int    len;
             int    commSize = community.Length;
-            string mibin    = mibstring;
             string[] mibdigit; //string tokenizer
             int    mibsize;
             int    mibin_j  = 0;
@@ -51,7 +50,7 @@ namespace SnmpLib
             byte[] comm;
             Socket sock = null;
 
-            mibdigit = mibin.Split('.');
+            mibdigit = mibstring.Split('.');
             mibsize  = mibdigit.Length;
 
             for (m = 0, j = mibsize; m < j; m++)
@@ -59,9 +58,9 @@ namespace SnmpLib
                 mibi = Convert.ToInt32(mibdigit[m]);
                 if (mibi > 16383)
                 {
-                    mibbuff[mibin_j]     = Convert.ToByte((128 + mibi / 128 / 128));
-                    mibbuff[mibin_j + 1] = Convert.ToByte((128 + (mibi / 128 - mibi / 128 / 128 * 128)));
-                    mibbuff[mibin_j + 2] = Convert.ToByte((int)(mibi - mibi / 128 * 128));
+                    mibbuff[mibin_j]     = Convert.ToByte(128 + mibi / 128 / 128);
+                    mibbuff[mibin_j + 1] = Convert.ToByte(128 + (mibi / 128 - mibi / 128 / 128 * 128));
+                    mibbuff[mibin_j + 2] = Convert.ToByte(mibi - mibi / 128 * 128);
                     mibin_j = mibin_j + 3;
                     mibsize++;
                     mibsize++;
@@ -69,8 +68,8 @@ namespace SnmpLib
                 else
                     if (mibi > 127)
                     {
-                        mibbuff[mibin_j]     = Convert.ToByte((128 + mibi / 128));
-                        mibbuff[mibin_j + 1] = Convert.ToByte((int)(mibi - mibi / 128 * 128));
+                        mibbuff[mibin_j]     = Convert.ToByte(128 + mibi / 128);
+                        mibbuff[mibin_j + 1] = Convert.ToByte(mibi - mibi / 128 * 128);
                         mibin_j = mibin_j + 2;
                         mibsize++;
                     }
@@ -80,7 +79,7 @@ namespace SnmpLib
                         mibin_j++;
                     }
             }
-            len = (int)(29 + commSize + mibsize - 1);
+            len = 29 + commSize + mibsize - 1;
 
             i = 0;
             buff[i++] = 0x30;
@@ -89,8 +88,8 @@ namespace SnmpLib
             buff[i++] = 0x01;
             buff[i++] = m_nVersion;
             buff[i++] = 0x04;
-            buff[i++] = Convert.ToByte((int)commSize);
-            comm      = System.Text.Encoding.ASCII.GetBytes(community);
+            buff[i++] = Convert.ToByte(commSize);
+            comm      = Encoding.ASCII.GetBytes(community);
 
             for (j = 0; j < comm.Length; j++)
                 buff[i++] = comm[j];
@@ -99,9 +98,7 @@ namespace SnmpLib
             else
                 buff[i++] = 0xa1;
 
-            buff[i++] = Convert.ToByte((int)(20 + mibsize - 1));
-            // alter by id
-
+            buff[i++] = Convert.ToByte(20 + mibsize - 1);
             // alter by id
             buff[i++] = 0x02;
             buff[i++] = 0x04;
@@ -116,15 +113,15 @@ namespace SnmpLib
             buff[i++] = 0x01;
             buff[i++] = 0x00;
             buff[i++] = 0x30;
-            buff[i++] = Convert.ToByte((int)(6 + mibsize - 1));
+            buff[i++] = Convert.ToByte(6 + mibsize - 1);
             buff[i++] = 0x30;
-            buff[i++] = Convert.ToByte((int)(6 + mibsize - 1 - 2));
+            buff[i++] = Convert.ToByte(6 + mibsize - 1 - 2);
             buff[i++] = 0x06;
-            buff[i++] = Convert.ToByte((int)mibsize - 1);
+            buff[i++] = Convert.ToByte(mibsize - 1);
 
             buff[i++] = 0x2b;// for 1.3
             for (j = 2; j < mibsize; j++)
-                buff[i++] = Convert.ToByte(mibbuff[j]);
+                buff[i++] = mibbuff[j];
             buff[i++] = 0x05;
             buff[i++] = 0x00;
             try
@@ -137,16 +134,14 @@ namespace SnmpLib
                 sock.SendTo(buff, len, SocketFlags.None, remoteEP);
                 try
                 {
-                    int size = sock.ReceiveFrom(buff, ref ep);
+                    sock.ReceiveFrom(buff, ref ep);
 
                     //OK
                 }
-                catch (SocketException e)
+                catch (SocketException)
                 {
                     //Error & Exception.
-                    {
-                        buff[0] = 255;
-                    }
+                    buff[0] = 255;
                 }
                 //Retry
                 sock.SendTo(buff, len, SocketFlags.None, remoteEP);
@@ -203,30 +198,28 @@ namespace SnmpLib
             string data;
             int    i, j, mibi;
 
-            size       = Convert.ToInt16(response[6]);
-            mibsize    = Convert.ToInt16(response[23 + size]);
-            datatype   = Convert.ToInt16(response[24 + size + mibsize]);
-            datasize   = Convert.ToInt16(response[25 + size + mibsize]);
+            size       = response[6];
+            mibsize    = response[23 + size];
+            datatype   = response[24 + size + mibsize];
+            datasize   = response[25 + size + mibsize];
             startindex = 26 + size + mibsize; data = "";
 
             switch ((SNMP_DATATYPE)datatype)
             {
                 case SNMP_DATATYPE.INTEGER:
                     {
-                        {
-                            int    n_int = 0;
+                        int    n_int = 0;
 
-                            for (j = datasize; j > 0; j--)
-                            {
-                                n_int = (n_int << 8) + response[startindex++];
-                            }
-                            data = Convert.ToString(n_int);
+                        for (j = datasize; j > 0; j--)
+                        {
+                            n_int = (n_int << 8) + response[startindex++];
                         }
+                        data = Convert.ToString(n_int);
                     }
                     break;
                 case SNMP_DATATYPE.OCTET_STRING:
                     {
-                        data = System.Text.Encoding.ASCII.GetString(response, startindex, datasize);
+                        data = Encoding.ASCII.GetString(response, startindex, datasize);
                     }
                     break;
                 case SNMP_DATATYPE.OBJECT_IDENTIFIER:
@@ -252,28 +245,24 @@ namespace SnmpLib
                     break;
                 case SNMP_DATATYPE.COUNTER:
                     {
-                        {
-                            long   n_cnt = 0;
+                        long   n_cnt = 0;
 
-                            for (j = datasize; j > 0; j--)
-                            {
-                                n_cnt = (n_cnt << 8) + response[startindex++];
-                            }
-                            data = Convert.ToString(n_cnt);
+                        for (j = datasize; j > 0; j--)
+                        {
+                            n_cnt = (n_cnt << 8) + response[startindex++];
                         }
+                        data = Convert.ToString(n_cnt);
                     }
                     break;
                 case SNMP_DATATYPE.UNSIGNED:
                     {
-                        {
-                            long   n_uns = 0;
+                        long   n_uns = 0;
 
-                            for (j = datasize; j > 0; j--)
-                            {
-                                n_uns = (n_uns << 8) + response[startindex++];
-                            }
-                            data = Convert.ToString(n_uns);
+                        for (j = datasize; j > 0; j--)
+                        {
+                            n_uns = (n_uns << 8) + response[startindex++];
                         }
+                        data = Convert.ToString(n_uns);
                     }
                     break;
                 case SNMP_DATATYPE.TIME_TICKS:
