@@ -70,34 +70,34 @@ namespace SnmpLib
                 string[] strHDDFailStatus = new string[m_nMaxHDD];
                 for (int i = 1; i <= m_nMaxHDD; ++i)
                 {
-                    strHDD[i - 1] = Convert.ToString(SnmpGet2(
+                    strHDD[i - 1] = SnmpGet2(
                                                                          cSNMP
                                                                         , sHost
                                                                         , sComm
                                                                         , "HDD" + Convert.ToString(i) + "_STATUS_CHECK"
                                                                         , "NOT-INSTALLED"
-                                                                      ));
-                    strHDDTotalSize[i - 1] = Convert.ToString(SnmpGet2(
+                                                                      );
+                    strHDDTotalSize[i - 1] = SnmpGet2(
                                                                          cSNMP
                                                                         , sHost
                                                                         , sComm
                                                                         , "HDD" + Convert.ToString(i) + "_TOTAL_SIZE"
                                                                         , "NOT-INSTALLED"
-                                                                      ));
-                    strHDDFullStatus[i - 1] = Convert.ToString(SnmpGet2(
+                                                                      );
+                    strHDDFullStatus[i - 1] = SnmpGet2(
                                                                          cSNMP
                                                                         , sHost
                                                                         , sComm
                                                                         , "HDD" + Convert.ToString(i) + "_FULL_STATUS"
                                                                         , "NOT-INSTALLED"
-                                                                      ));
-                    strHDDFailStatus[i - 1] = Convert.ToString(SnmpGet2(
+                                                                      );
+                    strHDDFailStatus[i - 1] = SnmpGet2(
                                                                          cSNMP
                                                                         , sHost
                                                                         , sComm
                                                                         , "HDD" + Convert.ToString(i) + "_FAIL_STATUS"
                                                                         , "NOT-INSTALLED"
-                                                                      ));
+                                                                      );
                 }
 
                 DVRDeviceSnmpInfo cRet = new DVRDeviceSnmpInfo(m_nMaxHDD);

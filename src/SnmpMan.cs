@@ -76,7 +76,7 @@ namespace SnmpLib
                 DeviceSnmpInfo  cRet    = new DeviceSnmpInfo();
                 cRet.nMemory            = dResultMem;
                 cRet.nBPS               = nBPS / 1024;
-                cRet.nCPU               = (double)(100 - nCPUIdle);
+                cRet.nCPU               = 100 - nCPUIdle;
                 
                 cRet.nHDD = 0;
                 if (nTotalSize != 0)
